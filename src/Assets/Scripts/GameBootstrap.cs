@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// The game's start: creates the services and sets them going, in the order they depend on each other.
+/// </summary>
+public class GameBootstrap : MonoBehaviour
+{
+	private void Awake()
+	{
+		Debug.Log("Session " + SessionManager.get_num_sessions_played() + " started, " + SessionManager.TotalSecondsInGame + " seconds in game so far");
+		SessionManager.OnApplicationPauseEvent += (new_session_on_resume) => Debug.Log("Paused after " + SessionManager.TotalSecondsInGame + " seconds in game");
+		SessionManager.OnApplicationQuitEvent += () => Debug.Log("Quit");
+	}
+}
