@@ -41,7 +41,7 @@ namespace UnityEngine
         /// <summary>Runs frames of the given length until the time has passed.</summary>
         public static void run(float seconds, float frame_seconds = 0.1f)
         {
-            for (float elapsed = 0.0f; elapsed < seconds; elapsed += frame_seconds) tick(frame_seconds);
+            for (int frames = (int)Math.Round(seconds / frame_seconds); frames > 0; frames--) tick(frame_seconds);
         }
 
         public static void pause(bool paused)

@@ -35,6 +35,25 @@ public abstract class GameTest : IDisposable
         }
     }
 
+    /// <summary>The folder that holds Games.sln.</summary>
+    protected static string RepositoryRoot
+    {
+        get
+        {
+            var directory = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!File.Exists(Path.Combine(directory.FullName, "Games.sln"))) directory = directory.Parent;
+            return directory.FullName;
+        }
+    }
+
+    /// <summary>Starts the NTP stand-in (idempotent), as .ci/run and the start command do.</summary>
+    protected static void start_ntp_stand_in()
+    {
+        var process = System.Diagnostics.Process.Start("bash", Path.Combine(RepositoryRoot, "stubs", "ntp", "start.sh"));
+        process.WaitForExit();
+        Assert.Equal(0, process.ExitCode);
+    }
+
     /// <summary>Starts the game as the host does.</summary>
     protected static GameBootstrap start_game()
     {
@@ -46,13 +65,13 @@ public abstract class GameTest : IDisposable
         EngineHost.run(seconds, frame_seconds);
     }
 
-    /// <summary>Runs frames until the condition holds, at most the given seconds of real time.</summary>
-    protected static void run_until(Func<bool> condition, float seconds = 10.0f)
+    /// <summary>Runs frames of 0.1 s until the condition holds, at most the given seconds of real time.</summary>
+    protected static void run_until(Func<bool> condition, float seconds = 10.0f, int frame_sleep_ms = 5)
     {
         var clock = System.Diagnostics.Stopwatch.StartNew();
         while (!condition() && clock.Elapsed.TotalSeconds < seconds)
         {
-            System.Threading.Thread.Sleep(5);
+            System.Threading.Thread.Sleep(frame_sleep_ms);
             EngineHost.tick(0.1f);
         }
         Assert.True(condition(), "condition not reached in time");

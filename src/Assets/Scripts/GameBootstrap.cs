@@ -10,5 +10,7 @@ public class GameBootstrap : MonoBehaviour
 		Debug.Log("Session " + SessionManager.get_num_sessions_played() + " started, " + SessionManager.TotalSecondsInGame + " seconds in game so far");
 		SessionManager.OnApplicationPauseEvent += (new_session_on_resume) => Debug.Log("Paused after " + SessionManager.TotalSecondsInGame + " seconds in game");
 		SessionManager.OnApplicationQuitEvent += () => Debug.Log("Quit");
+		NetworkTime.initialize();
+		CyleBex.TimerManager.init();
 	}
 }
