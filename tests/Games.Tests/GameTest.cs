@@ -54,6 +54,24 @@ public abstract class GameTest : IDisposable
         Assert.Equal(0, process.ExitCode);
     }
 
+    private WebStandIn m_web;
+
+    /// <summary>Starts the web stand-in on a content folder of the test's own and points the game at it.</summary>
+    protected WebStandIn start_web_stand_in()
+    {
+        m_web = new WebStandIn(Path.Combine(m_data_path, "web"));
+        Environment.SetEnvironmentVariable("UNITY_WEB", m_web.Address);
+        return m_web;
+    }
+
+    /// <summary>Writes a file for the web stand-in to serve as https://host/path.</summary>
+    protected void serve(string host, string path, byte[] data)
+    {
+        string file = Path.Combine(m_web.ContentRoot, host, path);
+        Directory.CreateDirectory(Path.GetDirectoryName(file));
+        File.WriteAllBytes(file, data);
+    }
+
     /// <summary>Starts the game as the host does.</summary>
     protected static GameBootstrap start_game()
     {
@@ -65,14 +83,14 @@ public abstract class GameTest : IDisposable
         EngineHost.run(seconds, frame_seconds);
     }
 
-    /// <summary>Runs frames of 0.1 s until the condition holds, at most the given seconds of real time.</summary>
-    protected static void run_until(Func<bool> condition, float seconds = 10.0f, int frame_sleep_ms = 5)
+    /// <summary>Runs frames (0.1 s by default) until the condition holds, at most the given seconds of real time.</summary>
+    protected static void run_until(Func<bool> condition, float seconds = 10.0f, int frame_sleep_ms = 5, float frame_seconds = 0.1f)
     {
         var clock = System.Diagnostics.Stopwatch.StartNew();
         while (!condition() && clock.Elapsed.TotalSeconds < seconds)
         {
             System.Threading.Thread.Sleep(frame_sleep_ms);
-            EngineHost.tick(0.1f);
+            EngineHost.tick(frame_seconds);
         }
         Assert.True(condition(), "condition not reached in time");
     }
@@ -80,6 +98,11 @@ public abstract class GameTest : IDisposable
     public virtual void Dispose()
     {
         EngineHost.reset();
+        if (m_web != null)
+        {
+            m_web.Dispose();
+            Environment.SetEnvironmentVariable("UNITY_WEB", null);
+        }
         try { Directory.Delete(m_data_path, true); } catch (IOException) { }
     }
 }

@@ -166,7 +166,7 @@ public class DownloadRequest
     protected virtual void on_failure(string error_message, bool is_canceled)
     {
 		m_is_ongoing = false;
-        if (is_canceled || m_retry_count++ > m_num_retries)
+        if (is_canceled || m_retry_count++ >= m_num_retries)
         {
             ErrorMessage = error_message;
             Status = is_canceled ? RequestStatus.Canceled : RequestStatus.Failed;

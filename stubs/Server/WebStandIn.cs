@@ -1,0 +1,54 @@
+// Web stand-in: serves GET <root>/<host>/<path> for the hosts the game names (reached through UNITY_WEB, which keeps
+// the original host in the Host header); 404 with an empty body when the file is missing. Usable in-process by tests.
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Hosting.Server;
+using Microsoft.AspNetCore.Hosting.Server.Features;
+using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging;
+
+public sealed class WebStandIn : IDisposable
+{
+    private readonly WebApplication m_app;
+
+    public string ContentRoot { get; private set; }
+
+    /// <summary>The address to give the game as UNITY_WEB.</summary>
+    public string Address { get; private set; }
+
+    /// <summary>Starts serving the content folder on 127.0.0.1 (port 0: any free port).</summary>
+    public WebStandIn(string content_root, int port = 0)
+    {
+        ContentRoot = Path.GetFullPath(content_root);
+        var builder = WebApplication.CreateSlimBuilder();
+        builder.Logging.ClearProviders();
+        builder.WebHost.UseUrls("http://127.0.0.1:" + port);
+        m_app = builder.Build();
+        m_app.Run(handle);
+        m_app.StartAsync().GetAwaiter().GetResult();
+        Address = m_app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
+    }
+
+    private async Task handle(HttpContext context)
+    {
+        var request = context.Request;
+        string path = Path.GetFullPath(Path.Combine(ContentRoot, request.Host.Host, request.Path.Value.TrimStart('/')));
+        Console.WriteLine("Web stand-in: " + request.Method + " " + request.Host + request.Path + request.QueryString);
+        if (request.Method == "GET" && path.StartsWith(ContentRoot) && File.Exists(path))
+        {
+            await context.Response.SendFileAsync(path);
+            return;
+        }
+        context.Response.StatusCode = 404;
+    }
+
+    public void Dispose()
+    {
+        m_app.StopAsync().GetAwaiter().GetResult();
+    }
+}
