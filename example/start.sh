@@ -3,7 +3,7 @@
 # Ctrl+C). The web stand-in serves example/content (or $GAMES_CONTENT) on port 8080 (or $GAMES_WEB_PORT).
 set -e
 cd "$(dirname "$0")/.."
-dotnet build Games.sln -nologo -v q >/dev/null
+dotnet build Games.sln -nologo -v q -clp:NoSummary
 stubs/ntp/start.sh
 port="${GAMES_WEB_PORT:-8080}"
 dotnet stubs/Server/bin/Debug/net10.0/Server.dll "${GAMES_CONTENT:-example/content}" "$port" &

@@ -1,5 +1,6 @@
 // Web stand-in: serves GET <root>/<host>/<path> for the hosts the game names (reached through UNITY_WEB, which keeps
-// the original host in the Host header); 404 with an empty body when the file is missing. Usable in-process by tests.
+// the original host in the Host header); 404 with an empty body when the file is missing. GET dlc.php?key=K answers
+// the https URL of the newest *-v<N>.json under <root>/<host>/<K>/. Usable in-process by tests.
 using System;
 using System.IO;
 using System.Linq;
@@ -10,6 +11,7 @@ using Microsoft.AspNetCore.Hosting.Server;
 using Microsoft.AspNetCore.Hosting.Server.Features;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 
 public sealed class WebStandIn : IDisposable
@@ -39,12 +41,46 @@ public sealed class WebStandIn : IDisposable
         var request = context.Request;
         string path = Path.GetFullPath(Path.Combine(ContentRoot, request.Host.Host, request.Path.Value.TrimStart('/')));
         Console.WriteLine("Web stand-in: " + request.Method + " " + request.Host + request.Path + request.QueryString);
-        if (request.Method == "GET" && path.StartsWith(ContentRoot) && File.Exists(path))
+        if (request.Method == "GET" && request.Path.Value.EndsWith("/dlc.php"))
+        {
+            string key = request.Query["key"];
+            string newest = newest_manifest(Path.Combine(ContentRoot, request.Host.Host, key));
+            if (newest != null)
+            {
+                await context.Response.WriteAsync("https://" + request.Host.Host + "/" + key + "/" + newest);
+                return;
+            }
+        }
+        else if (request.Method == "GET" && path.StartsWith(ContentRoot) && File.Exists(path))
         {
             await context.Response.SendFileAsync(path);
             return;
         }
         context.Response.StatusCode = 404;
+    }
+
+    /// <summary>The name of the *-v&lt;N&gt;.json file with the highest N in the folder, or null.</summary>
+    private static string newest_manifest(string folder)
+    {
+        if (!Directory.Exists(folder)) return null;
+        string newest = null;
+        int newest_version = -1;
+        foreach (string file in Directory.GetFiles(folder, "*-v*.json"))
+        {
+            string name = Path.GetFileName(file);
+            int version;
+            if (int.TryParse(name.Substring(name.LastIndexOf("-v") + 2).Replace(".json", ""), out version) && version > newest_version)
+            {
+                newest = name;
+                newest_version = version;
+            }
+        }
+        return newest;
+    }
+
+    public void wait_for_shutdown()
+    {
+        m_app.WaitForShutdownAsync().GetAwaiter().GetResult();
     }
 
     public void Dispose()

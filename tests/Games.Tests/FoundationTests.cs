@@ -54,13 +54,14 @@ public class FoundationTests : GameTest
         Assert.True(manager.start_coroutine(this, "a", count_frames(counts, 0, 100)));
         Assert.False(manager.start_coroutine(this, "a", count_frames(counts, 1, 100)));
         run(0.5f);
+        int slots = manager.GetComponents<CoroutineComponent>().Length;
         manager.stop_coroutine(this, "a");
         int stopped_at = counts[0];
         Assert.True(manager.start_coroutine(this, "a", count_frames(counts, 1, 3)));
+        Assert.Equal(slots, manager.GetComponents<CoroutineComponent>().Length);
         for (int i = 2; i < 5; i++) Assert.True(manager.start_coroutine(this, "b" + i, count_frames(counts, i, 4)));
         run(1.0f);
         Assert.Equal(new[] { stopped_at, 3, 4, 4, 4 }, counts);
-        Assert.Equal(4, manager.GetComponents<CoroutineComponent>().Length);
 
         Assert.True(manager.start_coroutine(this, "a", count_frames(counts, 0, 100)));
         Assert.True(manager.start_coroutine("other owner", "a", count_frames(counts, 1, 100)));

@@ -12,5 +12,6 @@ public class GameBootstrap : MonoBehaviour
 		SessionManager.OnApplicationQuitEvent += () => Debug.Log("Quit");
 		NetworkTime.initialize();
 		CyleBex.TimerManager.init();
+		DownloadManager.Instance.initialize();
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 
 /// <summary>
@@ -6,6 +7,15 @@ using UnityEngine;
 /// </summary>
 public static class DeviceUtilities
 {
+	/// <summary>
+	/// How the device reaches the internet: NonMobile is Wi-Fi or cable.
+	/// </summary>
+	public enum NetworkType {
+		NotConnected,
+		Mobile,
+		NonMobile
+	}
+
 	private static string s_advertiser_id = null;
 
 	/// <summary>
@@ -29,5 +39,25 @@ public static class DeviceUtilities
 	{
 		Debug.LogError("Fatal assertion: " + message);
 		throw new InvalidOperationException(message);
+	}
+
+	public static NetworkType get_current_network_type()
+	{
+		switch (Application.internetReachability) {
+			case NetworkReachability.ReachableViaLocalAreaNetwork:
+				return NetworkType.NonMobile;
+			case NetworkReachability.ReachableViaCarrierDataNetwork:
+				return NetworkType.Mobile;
+			default:
+				return NetworkType.NotConnected;
+		}
+	}
+
+	/// <summary>
+	/// Whether the drive that holds the path has room for the given number of bytes.
+	/// </summary>
+	public static bool is_enough_space_available(string path, long size_in_bytes)
+	{
+		return new DriveInfo(Path.GetFullPath(path)).AvailableFreeSpace >= size_in_bytes;
 	}
 }
