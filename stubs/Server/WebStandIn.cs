@@ -1,9 +1,11 @@
 // Web stand-in: serves GET <root>/<host>/<path> for the hosts the game names (reached through UNITY_WEB, which keeps
 // the original host in the Host header); 404 with an empty body when the file is missing. GET dlc.php?key=K answers
-// the https URL of the newest *-v<N>.json under <root>/<host>/<K>/. Usable in-process by tests.
+// the https URL of the newest *-v<N>.json under <root>/<host>/<K>/. POST cloud_data.php and clear_players.php go to
+// the game-server stand-in. Usable in-process by tests.
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
@@ -19,6 +21,8 @@ public sealed class WebStandIn : IDisposable
     private readonly WebApplication m_app;
 
     public string ContentRoot { get; private set; }
+
+    public GameServer GameServer { get; } = new GameServer();
 
     /// <summary>The address to give the game as UNITY_WEB.</summary>
     public string Address { get; private set; }
@@ -41,6 +45,14 @@ public sealed class WebStandIn : IDisposable
         var request = context.Request;
         string path = Path.GetFullPath(Path.Combine(ContentRoot, request.Host.Host, request.Path.Value.TrimStart('/')));
         Console.WriteLine("Web stand-in: " + request.Method + " " + request.Host + request.Path + request.QueryString);
+        if (request.Method == "POST" && (request.Path.Value.EndsWith("/cloud_data.php") || request.Path.Value.EndsWith("/clear_players.php")))
+        {
+            var body = await JsonNode.ParseAsync(request.Body) as JsonObject ?? new JsonObject();
+            var answer = request.Path.Value.EndsWith("/cloud_data.php") ? GameServer.cloud_data(body) : GameServer.clear_players(body);
+            context.Response.ContentType = "application/json";
+            await context.Response.WriteAsync(answer.ToJsonString());
+            return;
+        }
         if (request.Method == "GET" && request.Path.Value.EndsWith("/dlc.php"))
         {
             string key = request.Query["key"];

@@ -56,6 +56,9 @@ namespace UnityEngine
 
     public static class SystemInfo
     {
+        /// <summary>The stand-in device's id: the same on every run on this machine.</summary>
+        public static string deviceUniqueIdentifier { get { return device_guid("vendor"); } }
+
         /// <summary>A stable id of this machine, for one purpose.</summary>
         internal static string device_guid(string purpose)
         {

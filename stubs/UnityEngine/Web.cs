@@ -21,6 +21,7 @@ namespace UnityEngine.Networking
 
         public byte[] Data { get; private set; }
         public long StatusCode { get; private set; }
+        public string StatusLine { get; private set; }
         public string Error { get; private set; }
         public bool IsDone { get { return m_done; } }
         public float Progress { get { return m_done ? 1.0f : m_length > 0 ? (float)Interlocked.Read(ref m_received) / m_length : 0.0f; } }
@@ -64,6 +65,7 @@ namespace UnityEngine.Networking
                 using (var response = await s_client.SendAsync(request, HttpCompletionOption.ResponseHeadersRead, m_cancel.Token))
                 {
                     StatusCode = (long)response.StatusCode;
+                    StatusLine = "HTTP/" + response.Version + " " + StatusCode + " " + response.ReasonPhrase;
                     m_length = response.Content.Headers.ContentLength ?? -1;
                     var data = new MemoryStream();
                     using (var stream = await response.Content.ReadAsStreamAsync(m_cancel.Token))
@@ -150,6 +152,24 @@ namespace UnityEngine
         {
             this.url = url;
             m_exchange = new WebExchange(url, "GET", null, null);
+        }
+
+        /// <summary>A POST of the data with the given headers.</summary>
+        public WWW(string url, byte[] postData, Dictionary<string, string> headers)
+        {
+            this.url = url;
+            m_exchange = new WebExchange(url, "POST", postData, headers);
+        }
+
+        /// <summary>The response's headers; "STATUS" holds its status line.</summary>
+        public Dictionary<string, string> responseHeaders
+        {
+            get
+            {
+                var headers = new Dictionary<string, string>();
+                if (isDone && m_exchange.StatusLine != null) headers["STATUS"] = m_exchange.StatusLine;
+                return headers;
+            }
         }
 
         public string url { get; private set; }

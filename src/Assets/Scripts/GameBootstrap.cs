@@ -13,5 +13,6 @@ public class GameBootstrap : MonoBehaviour
 		NetworkTime.initialize();
 		CyleBex.TimerManager.init();
 		DownloadManager.Instance.initialize();
+		GCCloudDataHandler.initialize(DeviceUtilities.AdvertiserID);
 	}
 }

@@ -33,6 +33,14 @@ public static class DeviceUtilities
 	}
 
 	/// <summary>
+	/// The id the device gives this app's vendor.
+	/// </summary>
+	public static string get_vendor_id()
+	{
+		return SystemInfo.deviceUniqueIdentifier;
+	}
+
+	/// <summary>
 	/// Stops the game on a failed assertion: logs the message and throws.
 	/// </summary>
 	public static void fatal_assert(string message)

@@ -381,20 +381,26 @@ public static class GCCloudDataHandler {
 	}
 	
 	public static void clear_user_data( List<string> user_ids ) {
-		
+		try {
+			ClearDataServerCall clear_call = new ClearDataServerCall(user_ids);
+			clear_call.OnFinished += on_clear_user_data_finished_listener;
+			clear_call.invoke_api_action();
+		} catch(ArgumentException e) {
+			invoke_clear_user_data_failed_event(e.Message);
+		}
 	}
 
 	private static void on_clear_user_data_finished_listener( object obj ) {
 		ClearDataServerCall post_form = obj as ClearDataServerCall;
 		
 		if(post_form == null) {
-			invoke_post_player_data_failed_event("ClearDataServerCall not received from server");
+			invoke_clear_user_data_failed_event("ClearDataServerCall not received from server");
 			
 		} else if(post_form.ServerCode == DataServerCall.VerificationCodes.Success) {
-			invoke_post_player_data_success_event();
+			invoke_clear_user_data_success_event();
 			
 		} else {
-			invoke_post_player_data_failed_event(((int)post_form.ServerCode).ToString()+":"+post_form.ServerCode.ToString());
+			invoke_clear_user_data_failed_event(((int)post_form.ServerCode).ToString()+":"+post_form.ServerCode.ToString());
 		}
 	}
 

@@ -1,0 +1,104 @@
+// Game-server stand-in: POST cloud_data.php and clear_players.php. A plain stand-in that keeps player data in memory
+// and answers in the shape the game's call classes verify: the request echoed under SendData, Status 0, and the
+// asked-for data under ReturnData (UserData: every requested data type for each user).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+public sealed class GameServer
+{
+    private const int INVALID_DATA = 50001;
+
+    /// <summary>Each player's data, by data type name.</summary>
+    public Dictionary<string, JsonObject> Players { get; } = new Dictionary<string, JsonObject>();
+
+    private JsonObject player(string id)
+    {
+        JsonObject data;
+        if (!Players.TryGetValue(id, out data))
+        {
+            data = new JsonObject
+            {
+                ["TotalLevelsComplete"] = 0.0, ["LevelHighScores"] = new JsonObject(), ["LastPlayedTime"] = 0.0,
+                ["TotalAppRequestsSent"] = 0.0, ["RecentAppRequestsSent"] = 0.0, ["TotalAppRequestsAccepted"] = 0.0,
+                ["RecentAppRequestsAccepted"] = 0.0, ["FriendsInvited"] = new JsonArray()
+            };
+            Players[id] = data;
+        }
+        return data;
+    }
+
+    private static List<string> strings(JsonNode node)
+    {
+        return node is JsonArray array ? array.Select(item => item.ToString()).ToList() : new List<string>();
+    }
+
+    private static void add(JsonObject data, string key, int count)
+    {
+        data[key] = data[key].GetValue<double>() + count;
+    }
+
+    /// <summary>Answers one POST to cloud_data.php.</summary>
+    public JsonObject cloud_data(JsonObject request)
+    {
+        var send = request["SendData"] as JsonObject ?? new JsonObject();
+        string player_id = request["PlayerId"]?.ToString();
+        var user_data = send["UserData"] as JsonObject;
+        var returned = new JsonObject();
+        int status = 0;
+        lock (Players)
+        {
+            switch (send["Action"]?.ToString())
+            {
+                case "GetData":
+                    var users = new JsonObject();
+                    var types = strings(send["RequestedUserDataTypes"]);
+                    foreach (string id in new[] { player_id }.Concat(strings(send["FriendIds"])))
+                    {
+                        var record = player(id);
+                        var answer = new JsonObject();
+                        foreach (var entry in record)
+                        {
+                            if (types.Count == 0 || types.Contains(entry.Key)) answer[entry.Key] = entry.Value.DeepClone();
+                        }
+                        users[id] = answer;
+                    }
+                    returned["UserData"] = users;
+                    break;
+                case "AppRequestsSent":
+                    var friends = strings(user_data["AppRequestFriends"]);
+                    var sender = player(player_id);
+                    add(sender, "TotalAppRequestsSent", friends.Count);
+                    add(sender, "RecentAppRequestsSent", friends.Count);
+                    if (user_data["AppRequestType"].ToString().IndexOf("invite", StringComparison.OrdinalIgnoreCase) >= 0)
+                    {
+                        foreach (string friend in friends) ((JsonArray)sender["FriendsInvited"]).Add(friend);
+                    }
+                    break;
+                case "AppRequestsAccepted":
+                    var accepter = player(player_id);
+                    int accepted = strings(user_data["AppRequestIds"]).Count;
+                    add(accepter, "TotalAppRequestsAccepted", accepted);
+                    add(accepter, "RecentAppRequestsAccepted", accepted);
+                    break;
+                default:
+                    status = INVALID_DATA;
+                    break;
+            }
+            if (status == 0 && player_id != null) player(player_id)["LastPlayedTime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        }
+        return new JsonObject { ["Data"] = new JsonObject { ["Status"] = status, ["SendData"] = request.DeepClone(), ["ReturnData"] = returned } };
+    }
+
+    /// <summary>Answers one POST to clear_players.php: the players named under ClearUsers are dropped.</summary>
+    public JsonObject clear_players(JsonObject request)
+    {
+        var ids = strings(request["ClearUsers"]);
+        lock (Players)
+        {
+            foreach (string id in ids) Players.Remove(id);
+        }
+        return new JsonObject { ["Key"] = "ClearUsers", ["Data"] = new JsonObject { ["Status"] = 0, ["ClearUsers"] = new JsonArray(ids.Select(id => (JsonNode)id).ToArray()) } };
+    }
+}
