@@ -1,6 +1,7 @@
-// Game-server stand-in: POST cloud_data.php and clear_players.php. A plain stand-in that keeps player data in memory
-// and answers in the shape the game's call classes verify: the request echoed under SendData, Status 0, and the
-// asked-for data under ReturnData (UserData: every requested data type for each user).
+// Game-server stand-in: POST cloud_data.php and clear_players.php. A plain stand-in that keeps player data and save
+// states in memory and answers in the shape the game's call classes verify: the request echoed under SendData,
+// Status 0, and the asked-for data under ReturnData (UserData: every requested data type for each user; HeaderInfo:
+// the save ids per save type; SaveStateData: a stored save). Scores keep each level's highest.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,6 +10,10 @@ using System.Text.Json.Nodes;
 public sealed class GameServer
 {
     private const int INVALID_DATA = 50001;
+
+    /// <summary>Each player's saves: by save type, the data (as sent, encrypted) under its id.</summary>
+    public Dictionary<string, Dictionary<string, SortedDictionary<int, string>>> Saves { get; } = new Dictionary<string, Dictionary<string, SortedDictionary<int, string>>>();
+    private int m_last_save_id;
 
     /// <summary>Each player's data, by data type name.</summary>
     public Dictionary<string, JsonObject> Players { get; } = new Dictionary<string, JsonObject>();
@@ -81,6 +86,45 @@ public sealed class GameServer
                     int accepted = strings(user_data["AppRequestIds"]).Count;
                     add(accepter, "TotalAppRequestsAccepted", accepted);
                     add(accepter, "RecentAppRequestsAccepted", accepted);
+                    break;
+                case "PostPlayerScores":
+                    var scorer = player(player_id);
+                    var high_scores = (JsonObject)scorer["LevelHighScores"];
+                    foreach (var level in (JsonObject)user_data["LevelValuePairs"])
+                    {
+                        double score = level.Value.GetValue<double>();
+                        if (high_scores[level.Key] == null || high_scores[level.Key].GetValue<double>() < score) high_scores[level.Key] = score;
+                    }
+                    scorer["TotalLevelsComplete"] = (double)high_scores.Count;
+                    break;
+                case "SaveState":
+                    string save_type = user_data["SaveStateType"].ToString();
+                    if (!Saves.ContainsKey(player_id)) Saves[player_id] = new Dictionary<string, SortedDictionary<int, string>>();
+                    if (!Saves[player_id].ContainsKey(save_type)) Saves[player_id][save_type] = new SortedDictionary<int, string>();
+                    Saves[player_id][save_type][++m_last_save_id] = user_data["SaveStateData"].ToString();
+                    returned["SaveStateId"] = m_last_save_id;
+                    break;
+                case "GetSaveStateHeaderData":
+                    var header = new JsonObject();
+                    if (Saves.ContainsKey(player_id))
+                    {
+                        foreach (var type in Saves[player_id]) header[type.Key] = new JsonArray(type.Value.Keys.Select(id => (JsonNode)id).ToArray());
+                    }
+                    returned["HeaderInfo"] = header;
+                    break;
+                case "LoadState":
+                    string saved;
+                    Dictionary<string, SortedDictionary<int, string>> player_saves;
+                    SortedDictionary<int, string> typed_saves;
+                    if (Saves.TryGetValue(player_id, out player_saves) && player_saves.TryGetValue(user_data["SaveStateType"].ToString(), out typed_saves)
+                        && typed_saves.TryGetValue(user_data["SaveStateId"].GetValue<int>(), out saved))
+                    {
+                        returned["SaveStateData"] = saved;
+                    }
+                    else
+                    {
+                        status = INVALID_DATA;
+                    }
                     break;
                 default:
                     status = INVALID_DATA;

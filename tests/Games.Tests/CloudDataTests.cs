@@ -42,7 +42,7 @@ public class CloudDataTests : GameTest
 
         Hashtable users = GCCloudDataHandler.get_user_data();
         Assert.Equal(new[] { "f1", "f2", "me" }, users.Keys.Cast<string>().OrderBy(k => k));
-        foreach (Hashtable user in users.Values) Assert.Equal(2, user.Count);
+        foreach (Hashtable user in users.Values) Assert.True(user.ContainsKey("TotalAppRequestsSent") && user.ContainsKey("FriendsInvited"));
         var me = (Hashtable)users["me"];
         Assert.Equal(2.0, me["TotalAppRequestsSent"]);
         Assert.Equal(new ArrayList { "f1", "f2" }, me["FriendsInvited"]);

@@ -5,6 +5,11 @@ using UnityEngine;
 /// </summary>
 public class GameBootstrap : MonoBehaviour
 {
+	/// <summary>
+	/// The leaderboards kept on the game server.
+	/// </summary>
+	public LeaderboardsAdapterBase ServerLeaderboards { get; private set; }
+
 	private void Awake()
 	{
 		Debug.Log("Session " + SessionManager.get_num_sessions_played() + " started, " + SessionManager.TotalSecondsInGame + " seconds in game so far");
@@ -14,5 +19,7 @@ public class GameBootstrap : MonoBehaviour
 		CyleBex.TimerManager.init();
 		DownloadManager.Instance.initialize();
 		GCCloudDataHandler.initialize(DeviceUtilities.AdvertiserID);
+		ServerLeaderboards = new GCLeaderboardsAdapter();
+		ServerLeaderboards.init();
 	}
 }

@@ -257,7 +257,7 @@ public static class GCLeaderboards
             return;
         }
 
-        if (request.ServerCode == DataServerCall.VerificationCodes.Successful)
+        if (request.ServerCode == DataServerCall.VerificationCodes.Success)
         {
             if (s_post_score_success_event != null)
             {
