@@ -37,6 +37,9 @@ namespace UnityEngine
         /// <summary>The stand-in device is on a local network.</summary>
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
+        /// <summary>The stand-in opens nothing: it logs the URL.</summary>
+        public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
+
         public static string dataPath { get { return Path.Combine(AppContext.BaseDirectory, "Assets"); } }
 
         public static string persistentDataPath

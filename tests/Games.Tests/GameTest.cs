@@ -13,8 +13,17 @@ public abstract class GameTest : IDisposable
 {
     protected readonly string m_data_path = Path.Combine(Path.GetTempPath(), "games-test-" + Guid.NewGuid().ToString("N"));
 
+    private readonly TextWriter m_console = Console.Out;
+    private static readonly StringWriter s_log = new StringWriter();
+    private static readonly TextWriter s_synchronized_log = TextWriter.Synchronized(s_log);
+
+    /// <summary>What the game logged during the test.</summary>
+    protected string Log { get { lock (s_synchronized_log) return s_log.ToString(); } }
+
     protected GameTest()
     {
+        lock (s_synchronized_log) s_log.GetStringBuilder().Clear();
+        Console.SetOut(s_synchronized_log);
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", m_data_path);
         restart();
     }
@@ -97,6 +106,7 @@ public abstract class GameTest : IDisposable
 
     public virtual void Dispose()
     {
+        Console.SetOut(m_console);
         EngineHost.reset();
         if (m_web != null)
         {

@@ -21,5 +21,8 @@ public class GameBootstrap : MonoBehaviour
 		GCCloudDataHandler.initialize(DeviceUtilities.AdvertiserID);
 		ServerLeaderboards = new GCLeaderboardsAdapter();
 		ServerLeaderboards.init();
+		ABVariables.initialize();
+		CrossPromo.on_cross_promo_is_available += (available) => Debug.Log("Cross-promotion: " + (available ? CrossPromo.CampaignName + " (" + CrossPromo.PackageName + ")" : "no campaign"));
+		CrossPromo.setup(AppIDs.get_string_id("CrossPromoPlacements").Split(','));
 	}
 }

@@ -32,6 +32,8 @@ public static class AppIDs
 
 	public static string InternalGameID { get { return get_string_id("InternalGameID"); } }
 
+	public static string CrossPromoAttributionToken { get { return get_string_id("CrossPromoAttributionToken"); } }
+
 	/// <summary>
 	/// Whether the settings hold a value for the id.
 	/// </summary>
