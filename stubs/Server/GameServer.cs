@@ -1,7 +1,8 @@
 // Game-server stand-in: POST cloud_data.php and clear_players.php. A plain stand-in that keeps player data and save
 // states in memory and answers in the shape the game's call classes verify: the request echoed under SendData,
 // Status 0, and the asked-for data under ReturnData (UserData: every requested data type for each user; HeaderInfo:
-// the save ids per save type; SaveStateData: a stored save). Scores keep each level's highest.
+// the save ids per save type; SaveStateData: a stored save). Scores keep each level's highest. A store receipt is
+// valid when it is not empty.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -125,6 +126,9 @@ public sealed class GameServer
                     {
                         status = INVALID_DATA;
                     }
+                    break;
+                case "ValidateReceipt":
+                    status = string.IsNullOrEmpty(send["Receipt"]?.ToString()) || string.IsNullOrEmpty(send["ProductId"]?.ToString()) ? INVALID_DATA : 0;
                     break;
                 default:
                     status = INVALID_DATA;

@@ -1,0 +1,7 @@
+/// The state of a purchase transaction.
+public enum TransactionResult
+{
+    Pending,
+    Successful,
+    Failed
+}
