@@ -25,5 +25,6 @@ public class GameBootstrap : MonoBehaviour
 		CrossPromo.on_cross_promo_is_available += (available) => Debug.Log("Cross-promotion: " + (available ? CrossPromo.CampaignName + " (" + CrossPromo.PackageName + ")" : "no campaign"));
 		CrossPromo.setup(AppIDs.get_string_id("CrossPromoPlacements").Split(','));
 		IAPManager.Instance.init();
+		AdSystem.Instance.initialize();
 	}
 }

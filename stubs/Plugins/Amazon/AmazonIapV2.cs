@@ -4,7 +4,6 @@
 // PurchaseResponseDelegate is declared by the game's own AmazonIAPManager.cs.
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
 namespace com.amazon.device.iap.cpt
 {
@@ -94,26 +93,8 @@ namespace com.amazon.device.iap.cpt
             return new PurchaseReceipt { ReceiptId = Guid.NewGuid().ToString("N"), Sku = sku, ProductType = "ENTITLED" };
         }
 
-        /// <summary>Runs the answer on a later frame, as the store's answers come back from the device.</summary>
-        private static void later(Action answer)
-        {
-            var game_object = GameObject.Find("AmazonIapV2Impl") ?? new GameObject("AmazonIapV2Impl");
-            var dispatcher = game_object.GetComponent<Dispatcher>() ?? game_object.AddComponent<Dispatcher>();
-            dispatcher.m_answers.Add(answer);
-        }
+        private static void later(Action answer) { StandInFrames.later(answer); }
 
         private sealed class StandIn : AmazonIapV2Impl { }
-
-        private sealed class Dispatcher : MonoBehaviour
-        {
-            internal readonly List<Action> m_answers = new List<Action>();
-
-            private void Update()
-            {
-                var answers = m_answers.ToArray();
-                m_answers.Clear();
-                foreach (var answer in answers) answer();
-            }
-        }
     }
 }

@@ -34,6 +34,31 @@ public static class AppIDs
 
 	public static string CrossPromoAttributionToken { get { return get_string_id("CrossPromoAttributionToken"); } }
 
+	public static string ChartboostID { get { return get_string_id("ChartboostID"); } }
+
+	public static string ChartboostSignature { get { return get_string_id("ChartboostSignature"); } }
+
+	public static string InMobiAccountID { get { return get_string_id("InMobiAccountID"); } }
+
+	public static string InMobiBannerID { get { return get_string_id("InMobiBannerID"); } }
+
+	public static string InMobiInterstitialID { get { return get_string_id("InMobiInterstitialID"); } }
+
+	public static string InMobiIncentivizedID { get { return get_string_id("InMobiIncentivizedID"); } }
+
+	/// <summary>
+	/// The settings' name of the id; a placement's own id is named "&lt;name&gt;_&lt;placement&gt;".
+	/// </summary>
+	public static string get_app_id_name_by_enum(ValidAppIDs id)
+	{
+		return id.ToString();
+	}
+
+	public static bool has_string_id(ValidAppIDs id)
+	{
+		return has_string_id(get_app_id_name_by_enum(id));
+	}
+
 	/// <summary>
 	/// Whether the settings hold a value for the id.
 	/// </summary>
