@@ -12,6 +12,7 @@ namespace UnityEngine
         private static readonly List<GameObject> s_objects = new List<GameObject>();
         private static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
         private static readonly Dictionary<(Type, string, int), MethodInfo> s_methods = new Dictionary<(Type, string, int), MethodInfo>();
+        private static readonly List<Action> s_later = new List<Action>();
         private static int s_frame;
 
         public static int FrameCount { get { return s_frame; } }
@@ -21,6 +22,9 @@ namespace UnityEngine
         {
             Time.advance(seconds);
             s_frame++;
+            var answers = s_later.ToArray();
+            s_later.Clear();
+            foreach (var answer in answers) answer();
             var behaviours = all_behaviours();
             foreach (var behaviour in behaviours)
             {
@@ -61,11 +65,16 @@ namespace UnityEngine
             foreach (var game_object in s_objects.ToArray()) Object.Destroy(game_object);
             s_objects.Clear();
             s_coroutines.Clear();
+            s_later.Clear();
             s_frame = 0;
+            GameCenterStandIn.reset();
             Time.reset();
             Resources.reset();
             PlayerPrefs.reset();
         }
+
+        /// <summary>Runs a service's answer at the start of the next frame.</summary>
+        internal static void later(Action answer) { s_later.Add(answer); }
 
         internal static void register(GameObject game_object) { s_objects.Add(game_object); }
 

@@ -10,6 +10,12 @@ public class GameBootstrap : MonoBehaviour
 	/// </summary>
 	public LeaderboardsAdapterBase ServerLeaderboards { get; private set; }
 
+	/// <summary>
+	/// Game Center's achievements and leaderboards (they do nothing off iOS).
+	/// </summary>
+	public AchievementsAdapterBase GameCenterAchievements { get; private set; }
+	public LeaderboardsAdapterBase GameCenterLeaderboards { get; private set; }
+
 	private void Awake()
 	{
 		Debug.Log("Session " + SessionManager.get_num_sessions_played() + " started, " + SessionManager.TotalSecondsInGame + " seconds in game so far");
@@ -26,5 +32,11 @@ public class GameBootstrap : MonoBehaviour
 		CrossPromo.setup(AppIDs.get_string_id("CrossPromoPlacements").Split(','));
 		IAPManager.Instance.init();
 		AdSystem.Instance.initialize();
+		GCGameCenterManager.on_login_complete_event += () => Debug.Log("Game Center: logged in as " + Social.localUser.id);
+		GCGameCenterManager.initialize();
+		GameCenterAchievements = new GameCenterAchievementsAdapter();
+		GameCenterAchievements.init();
+		GameCenterLeaderboards = new GameCenterLeaderboardsAdapter();
+		GameCenterLeaderboards.init();
 	}
 }

@@ -47,6 +47,21 @@ public static class AppIDs
 	public static string InMobiIncentivizedID { get { return get_string_id("InMobiIncentivizedID"); } }
 
 	/// <summary>
+	/// The game's achievement keys with their Game Center ids, as key:gamecenter_id pairs.
+	/// </summary>
+	public static string[] GameCenterAchievements { get { return get_string_list("GameCenterAchievements"); } }
+
+	/// <summary>
+	/// The game's level keys with their Game Center leaderboard ids, as key:gamecenter_id pairs.
+	/// </summary>
+	public static string[] GameCenterLeaderboards { get { return get_string_list("GameCenterLeaderboards"); } }
+
+	private static string[] get_string_list(string id_name)
+	{
+		return get_string_id(id_name).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+	}
+
+	/// <summary>
 	/// The settings' name of the id; a placement's own id is named "&lt;name&gt;_&lt;placement&gt;".
 	/// </summary>
 	public static string get_app_id_name_by_enum(ValidAppIDs id)
