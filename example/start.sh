@@ -12,5 +12,6 @@ trap 'kill $server' EXIT
 until (echo > "/dev/tcp/127.0.0.1/$port") 2>/dev/null; do sleep 0.2; done
 export UNITY_WEB="http://127.0.0.1:$port"
 export AB_SERVICE_VALUES="${AB_SERVICE_VALUES:-$PWD/example/ab-values.json}"
+export FACEBOOK_GRAPH="${FACEBOOK_GRAPH:-$PWD/example/facebook-graph.json}"
 export UNITY_PERSISTENT_DATA_PATH="${UNITY_PERSISTENT_DATA_PATH:-$PWD/example/persistent}"
 dotnet example/Host/bin/Debug/net10.0/Host.dll "$@"

@@ -283,7 +283,7 @@ public class GCFacebookManager : MonoBehaviour
 			
 			GCFacebookFriend friend = null;
 			
-			if (CurrentUser.Id == user_id)
+			if (CurrentUser != null && CurrentUser.Id == user_id)
 			{
 				friend = CurrentUser;
 			}
@@ -1142,7 +1142,7 @@ public class GCFacebookManager : MonoBehaviour
 			return;
 		}
 		
-		if (cloud_data.ServerCode == GCCommon.Errors.NO_ERRORS)
+		if (cloud_data.ServerCode == DataServerCall.VerificationCodes.Success)
 		{
 			if (on_app_requests_sent_data_post_success_event != null)
 			{
@@ -1219,7 +1219,7 @@ public class GCFacebookManager : MonoBehaviour
 			return;
 		}
 		
-		if (cloud_data.ServerCode == GCCommon.Errors.NO_ERRORS)
+		if (cloud_data.ServerCode == DataServerCall.VerificationCodes.Success)
 		{
 			if (on_app_requests_accepted_data_post_success_event != null)
 			{
@@ -1293,7 +1293,7 @@ public class GCFacebookManager : MonoBehaviour
 			return;
 		}
 		
-		if (cloud_data.ServerCode == GCCommon.Errors.NO_ERRORS)
+		if (cloud_data.ServerCode == DataServerCall.VerificationCodes.Success)
 		{
 			if (on_friends_invited_data_post_success_event != null)
 			{

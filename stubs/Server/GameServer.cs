@@ -1,7 +1,8 @@
 // Game-server stand-in: POST cloud_data.php and clear_players.php. A plain stand-in that keeps player data and save
 // states in memory and answers in the shape the game's call classes verify: the request echoed under SendData,
 // Status 0, and the asked-for data under ReturnData (UserData: every requested data type for each user; HeaderInfo:
-// the save ids per save type; SaveStateData: a stored save). Scores keep each level's highest. A store receipt is
+// the save ids per save type; SaveStateData: a stored save). Scores keep each level's highest; app
+// requests are counted per request type. A store receipt is
 // valid when it is not empty.
 using System;
 using System.Collections.Generic;
@@ -27,8 +28,8 @@ public sealed class GameServer
             data = new JsonObject
             {
                 ["TotalLevelsComplete"] = 0.0, ["LevelHighScores"] = new JsonObject(), ["LastPlayedTime"] = 0.0,
-                ["TotalAppRequestsSent"] = 0.0, ["RecentAppRequestsSent"] = 0.0, ["TotalAppRequestsAccepted"] = 0.0,
-                ["RecentAppRequestsAccepted"] = 0.0, ["FriendsInvited"] = new JsonArray()
+                ["TotalAppRequestsSent"] = new JsonObject(), ["RecentAppRequestsSent"] = new JsonObject(), ["TotalAppRequestsAccepted"] = new JsonObject(),
+                ["RecentAppRequestsAccepted"] = new JsonObject(), ["FriendsInvited"] = new JsonArray()
             };
             Players[id] = data;
         }
@@ -40,9 +41,11 @@ public sealed class GameServer
         return node is JsonArray array ? array.Select(item => item.ToString()).ToList() : new List<string>();
     }
 
-    private static void add(JsonObject data, string key, int count)
+    /// <summary>Adds to a count of app requests of one type.</summary>
+    private static void add(JsonObject data, string key, string request_type, int count)
     {
-        data[key] = data[key].GetValue<double>() + count;
+        var counts = (JsonObject)data[key];
+        counts[request_type] = (counts[request_type] == null ? 0.0 : counts[request_type].GetValue<double>()) + count;
     }
 
     /// <summary>Answers one POST to cloud_data.php.</summary>
@@ -75,9 +78,10 @@ public sealed class GameServer
                 case "AppRequestsSent":
                     var friends = strings(user_data["AppRequestFriends"]);
                     var sender = player(player_id);
-                    add(sender, "TotalAppRequestsSent", friends.Count);
-                    add(sender, "RecentAppRequestsSent", friends.Count);
-                    if (user_data["AppRequestType"].ToString().IndexOf("invite", StringComparison.OrdinalIgnoreCase) >= 0)
+                    string sent_type = user_data["AppRequestType"].ToString();
+                    add(sender, "TotalAppRequestsSent", sent_type, friends.Count);
+                    add(sender, "RecentAppRequestsSent", sent_type, friends.Count);
+                    if (sent_type.IndexOf("invite", StringComparison.OrdinalIgnoreCase) >= 0)
                     {
                         foreach (string friend in friends) ((JsonArray)sender["FriendsInvited"]).Add(friend);
                     }
@@ -85,8 +89,9 @@ public sealed class GameServer
                 case "AppRequestsAccepted":
                     var accepter = player(player_id);
                     int accepted = strings(user_data["AppRequestIds"]).Count;
-                    add(accepter, "TotalAppRequestsAccepted", accepted);
-                    add(accepter, "RecentAppRequestsAccepted", accepted);
+                    string accepted_type = user_data["AppRequestType"].ToString();
+                    add(accepter, "TotalAppRequestsAccepted", accepted_type, accepted);
+                    add(accepter, "RecentAppRequestsAccepted", accepted_type, accepted);
                     break;
                 case "PostPlayerScores":
                     var scorer = player(player_id);

@@ -1,5 +1,5 @@
 // Stand-in for Unity's Resources and its serializer: Resources.Load reads <dataPath>/Resources. A .txt/.json/.bytes
-// file is a TextAsset; .asset and .prefab files are JSON: {"type": "...", fields...} for a ScriptableObject and
+// file is a TextAsset, a .png/.jpg file a Texture2D; .asset and .prefab files are JSON: {"type": "...", fields...} for a ScriptableObject and
 // {"name": "...", "components": [{"type": "...", fields...}]} for a prefab. A field holding an asset takes its path.
 using System;
 using System.Collections;
@@ -48,6 +48,9 @@ namespace UnityEngine
             {
                 case ".txt": case ".json": case ".bytes": case ".csv": case ".xml":
                     return new TextAsset(File.ReadAllBytes(file));
+                case ".png": case ".jpg":
+                    var texture = new Texture2D(2, 2);
+                    return texture.LoadImage(File.ReadAllBytes(file)) ? texture : null;
                 case ".asset":
                     using (var document = JsonDocument.Parse(File.ReadAllText(file)))
                     {

@@ -44,9 +44,9 @@ public class CloudDataTests : GameTest
         Assert.Equal(new[] { "f1", "f2", "me" }, users.Keys.Cast<string>().OrderBy(k => k));
         foreach (Hashtable user in users.Values) Assert.True(user.ContainsKey("TotalAppRequestsSent") && user.ContainsKey("FriendsInvited"));
         var me = (Hashtable)users["me"];
-        Assert.Equal(2.0, me["TotalAppRequestsSent"]);
+        Assert.Equal(2.0, ((Hashtable)me["TotalAppRequestsSent"])["invite"]);
         Assert.Equal(new ArrayList { "f1", "f2" }, me["FriendsInvited"]);
-        Assert.Equal(0.0, ((Hashtable)users["f1"])["TotalAppRequestsSent"]);
+        Assert.Empty((Hashtable)((Hashtable)users["f1"])["TotalAppRequestsSent"]);
     }
 
     [Fact]
@@ -71,8 +71,8 @@ public class CloudDataTests : GameTest
         run_until(() => m_events.Count == 2, 20.0f);
         Assert.Equal(new[] { "posted", "posted" }, m_events);
         var me = m_web.GameServer.Players["me"];
-        Assert.Equal(1.0, (double)me["TotalAppRequestsSent"]);
-        Assert.Equal(3.0, (double)me["TotalAppRequestsAccepted"]);
+        Assert.Equal(1.0, (double)me["TotalAppRequestsSent"]["invite"]);
+        Assert.Equal(3.0, (double)me["TotalAppRequestsAccepted"]["gift"]);
     }
 
     [Fact]

@@ -32,6 +32,9 @@ public class GameBootstrap : MonoBehaviour
 		CrossPromo.setup(AppIDs.get_string_id("CrossPromoPlacements").Split(','));
 		IAPManager.Instance.init();
 		AdSystem.Instance.initialize();
+		GCFacebookManager.on_login_complete_event += () => Debug.Log("Facebook: logged in as " + GCFacebookManager.Instance.CurrentUser.FullName);
+		GCFacebookManager.on_friends_loaded_event += () => Debug.Log("Facebook: " + GCFacebookManager.Instance.Friends.Count + " friends loaded");
+		GCFacebookManager.Instance.initialize();
 		GCGameCenterManager.on_login_complete_event += () => Debug.Log("Game Center: logged in as " + Social.localUser.id);
 		GCGameCenterManager.initialize();
 		GameCenterAchievements = new GameCenterAchievementsAdapter();

@@ -34,6 +34,8 @@ public static class AppIDs
 
 	public static string CrossPromoAttributionToken { get { return get_string_id("CrossPromoAttributionToken"); } }
 
+	public static string FacebookID { get { return get_string_id("FacebookID"); } }
+
 	public static string ChartboostID { get { return get_string_id("ChartboostID"); } }
 
 	public static string ChartboostSignature { get { return get_string_id("ChartboostSignature"); } }
