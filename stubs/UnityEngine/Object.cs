@@ -103,12 +103,7 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
     }
 
-    public class Behaviour : Component
-    {
-        public bool enabled = true;
-    }
-
-    public class MonoBehaviour : Behaviour
+    public class MonoBehaviour : Component
     {
         internal readonly List<Coroutine> m_coroutines = new List<Coroutine>();
         internal bool m_started;

@@ -1,7 +1,7 @@
 // Stand-in for Unity's textures: no pixels are kept; LoadImage accepts PNG and JPEG data and reads the size.
 namespace UnityEngine
 {
-    public enum TextureFormat { ARGB32, RGBA32, RGB24 }
+    public enum TextureFormat { ARGB32, RGBA32 }
 
     public class Texture : Object
     {
