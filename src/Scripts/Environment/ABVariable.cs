@@ -69,41 +69,58 @@ public abstract class ABVariable<T> : ABVariable
 	protected abstract T convert(object value);
 }
 
-public class ABVariableInt : ABVariable<int>
+/// <summary>
+/// An A/B number variable: a delivered value is kept within the optional bounds.
+/// </summary>
+public abstract class ABVariableNumber<T> : ABVariable<T> where T : struct, IComparable<T>
 {
-	private readonly int? m_min_value;
-	private readonly int? m_max_value;
+	private readonly T? m_min_value;
+	private readonly T? m_max_value;
 
-	public ABVariableInt(string name, int default_value, int? min_value = null, int? max_value = null) : base(name, default_value)
+	protected ABVariableNumber(string name, T default_value, T? min_value, T? max_value) : base(name, default_value)
 	{
 		m_min_value = min_value;
 		m_max_value = max_value;
 	}
 
-	protected override int convert(object value)
+	protected override T convert(object value)
 	{
-		int result = Convert.ToInt32(value, CultureInfo.InvariantCulture);
-		result = m_min_value.HasValue ? Math.Max(result, m_min_value.Value) : result;
-		return m_max_value.HasValue ? Math.Min(result, m_max_value.Value) : result;
+		T result = to_number(value);
+		if (m_min_value.HasValue && result.CompareTo(m_min_value.Value) < 0)
+		{
+			result = m_min_value.Value;
+		}
+		if (m_max_value.HasValue && result.CompareTo(m_max_value.Value) > 0)
+		{
+			result = m_max_value.Value;
+		}
+		return result;
+	}
+
+	protected abstract T to_number(object value);
+}
+
+public class ABVariableInt : ABVariableNumber<int>
+{
+	public ABVariableInt(string name, int default_value, int? min_value = null, int? max_value = null) : base(name, default_value, min_value, max_value)
+	{
+	}
+
+	protected override int to_number(object value)
+	{
+		return Convert.ToInt32(value, CultureInfo.InvariantCulture);
 	}
 }
 
-public class ABVariableFloat : ABVariable<float>
+public class ABVariableFloat : ABVariableNumber<float>
 {
-	private readonly float? m_min_value;
-	private readonly float? m_max_value;
-
-	public ABVariableFloat(string name, float default_value, float? min_value = null, float? max_value = null) : base(name, default_value)
+	public ABVariableFloat(string name, float default_value, float? min_value = null, float? max_value = null) : base(name, default_value, min_value, max_value)
 	{
-		m_min_value = min_value;
-		m_max_value = max_value;
 	}
 
-	protected override float convert(object value)
+	protected override float to_number(object value)
 	{
-		float result = Convert.ToSingle(value, CultureInfo.InvariantCulture);
-		result = m_min_value.HasValue ? Math.Max(result, m_min_value.Value) : result;
-		return m_max_value.HasValue ? Math.Min(result, m_max_value.Value) : result;
+		return Convert.ToSingle(value, CultureInfo.InvariantCulture);
 	}
 }
 
