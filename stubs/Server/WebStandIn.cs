@@ -65,6 +65,7 @@ public sealed class WebStandIn : IDisposable
         }
         else if (request.Method == "GET" && path.StartsWith(ContentRoot) && File.Exists(path))
         {
+            context.Response.ContentLength = new FileInfo(path).Length;
             await context.Response.SendFileAsync(path);
             return;
         }

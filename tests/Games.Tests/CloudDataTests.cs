@@ -103,6 +103,11 @@ public class CloudDataTests : GameTest
 
         GCCloudDataHandler.clear_user_data(new List<string>());
         Assert.Equal("clear failed User id(s) missing", m_events.Last());
+
+        Environment.SetEnvironmentVariable("UNITY_WEB", "http://127.0.0.1:9");
+        GCCloudDataHandler.clear_user_data(new List<string> { "a" });
+        run_until(() => m_events.Count == 5, 20.0f);
+        Assert.Equal("clear failed 50004:ServerUnreachable", m_events.Last());
     }
 
     [Fact]

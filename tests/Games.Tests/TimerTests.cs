@@ -56,6 +56,7 @@ public class TimerTests : GameTest
         Assert.Equal(10.0, TimerManager.get_time_remaining("fixed").TotalSeconds, 1);
         TimerManager.cancel_timer("pausable");
         TimerManager.clear_timer("fixed");
+        run(9.0f);
         Assert.Equal(new[] { "reset fixed", "cancelled pausable" }, m_events);
         Assert.Equal(TimeSpan.Zero, TimerManager.get_time_remaining("fixed"));
         Assert.False(PlayerPrefs.HasKey("TimerManager::Timer_fixed"));

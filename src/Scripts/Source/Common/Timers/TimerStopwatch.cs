@@ -154,6 +154,7 @@ namespace CyleBex
 		public override void clear()
 		{
 			PlayerPrefs.DeleteKey(build_save_key());
+			UnityEventManager.Instance.on_unity_update_event -= on_unity_update_listener;
 		}
 		
 		/// <summary>

@@ -21,6 +21,7 @@ public class ClearDataServerCall : GCSocialCall {
 		}
 		
 		TargetIds = user_ids;
+		ServerCode = DataServerCall.VerificationCodes.ServerUnreachable;
 	}
 	
 	
