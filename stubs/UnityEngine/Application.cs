@@ -1,5 +1,6 @@
 // Stand-in for Unity's runtime services: Application, Debug, Time, Mathf, Screen, Random, RuntimePlatform.
-// Settings are environment variables: UNITY_PLATFORM, UNITY_DEBUG_BUILD, UNITY_PERSISTENT_DATA_PATH, UNITY_SCREEN.
+// Settings are environment variables: UNITY_PLATFORM, UNITY_DEBUG_BUILD, UNITY_PERSISTENT_DATA_PATH, UNITY_SCREEN,
+// UNITY_INTERNET_REACHABILITY.
 using System;
 using System.IO;
 
@@ -34,8 +35,15 @@ namespace UnityEngine
             get { return platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.LinuxEditor; }
         }
 
-        /// <summary>The stand-in device is on a local network.</summary>
-        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+        /// <summary>The stand-in device is on a local network unless UNITY_INTERNET_REACHABILITY names another NetworkReachability.</summary>
+        public static NetworkReachability internetReachability
+        {
+            get
+            {
+                NetworkReachability value;
+                return Enum.TryParse(Environment.GetEnvironmentVariable("UNITY_INTERNET_REACHABILITY"), out value) ? value : NetworkReachability.ReachableViaLocalAreaNetwork;
+            }
+        }
 
         /// <summary>The stand-in opens nothing: it logs the URL.</summary>
         public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }

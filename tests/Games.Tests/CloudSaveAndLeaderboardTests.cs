@@ -87,5 +87,8 @@ public class CloudSaveAndLeaderboardTests : GameTest
         Assert.Equal(1, board.get_user_num_levels_completed("friend"));
         Assert.InRange(board.get_user_time_of_last_session(me), DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 60, DateTimeOffset.UtcNow.ToUnixTimeSeconds());
         Assert.Equal(-2, board.get_user_num_levels_completed("stranger"));
+
+        board.post_score(new Dictionary<string, int> { { "level_1", 800 } });
+        Assert.Equal(new[] { me + ":800", "friend:700" }, board.get_level_leaderboard("level_1").Select(p => p.ID + ":" + p.Score));
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -140,5 +141,47 @@ public class DlcTests : GameTest
         Assert.True(cleared);
         Assert.False(DownloadManager.Instance.is_bundle_downloaded("pack"));
         Assert.Equal(new[] { "manifest.json" }, Directory.GetFiles(DownloadManager.CacheDirectory).Select(Path.GetFileName));
+    }
+
+    [Fact]
+    public void wifi_only_download_stopped_on_mobile_data_can_be_asked_for_again()
+    {
+        start_dlc();
+        DownloadManager.Instance.download_bundle("pack", wifi_only: true);
+        Environment.SetEnvironmentVariable("UNITY_INTERNET_REACHABILITY", "ReachableViaCarrierDataNetwork");
+        run_until(() => m_events.Contains("failed pack WifiUnavailable"));
+        Environment.SetEnvironmentVariable("UNITY_INTERNET_REACHABILITY", null);
+        DownloadManager.Instance.download_bundle("pack", wifi_only: true);
+        run_until(() => m_events.Contains("downloaded pack"));
+        Assert.Equal(m_bundle, File.ReadAllBytes(Path.Combine(DownloadManager.CacheDirectory, "pack-v1.3")));
+    }
+
+    [Fact]
+    public void newer_version_in_the_manifest_replaces_the_cached_bundle()
+    {
+        start_dlc();
+        download("pack");
+        string bundles = Path.Combine(m_data_path, "web", BUNDLE_HOST, GAME_PATH, "bundles/pack/pack-v1.");
+        for (int i = 0; i < 3; i++) File.Copy(bundles + "3-part" + i, bundles + "4-part" + i);
+        string manifests = Path.Combine(m_data_path, "web", MANIFEST_HOST, GAME_PATH, "manifest-v");
+        File.WriteAllText(manifests + "3.json", File.ReadAllText(manifests + "2.json").Replace("\"minor_bundle_version\":3", "\"minor_bundle_version\":4"));
+
+        restart();
+        m_events.Clear();
+        start_dlc();
+        Assert.True(DownloadManager.Instance.has_new_version("pack"));
+        download("pack");
+        Assert.Equal(new[] { "manifest.json", "pack-v1.4" }, Directory.GetFiles(DownloadManager.CacheDirectory).Select(Path.GetFileName).OrderBy(n => n));
+    }
+
+    [Fact]
+    public void versions_read_alike_under_a_comma_decimal_culture()
+    {
+        CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+        start_dlc();
+        download("pack");
+        restart();
+        start_dlc();
+        Assert.True(DownloadManager.Instance.is_bundle_downloaded("pack"));
     }
 }

@@ -81,6 +81,14 @@ public class TimerTests : GameTest
         System.Threading.Thread.Sleep(1500);
         NetworkTime.update_network_date();
         run_until(() => m_events.Contains("network finished network"), 10.0f);
+
+        TimerManager.add_network_timer("own", TimeSpan.FromSeconds(2));
+        run_until(() => m_events.Contains("network finished own"), 10.0f, 100);
+        run(1.5f);
+        TimerManager.add_network_timer("again", TimeSpan.FromSeconds(1));
+        run(0.3f);
+        TimerManager.reset_timer("again");
+        run_until(() => m_events.Contains("network finished again"), 10.0f, 100);
     }
 
     [Fact]

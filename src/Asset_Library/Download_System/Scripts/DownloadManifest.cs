@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System;
 using System.Collections;
+using System.Globalization;
 
 public class DownloadManifest
 {
@@ -237,7 +238,7 @@ public class DownloadManifest
 			}
 			ibi.VersionString = ibi.major_bundle_version + "." + ibi.minor_bundle_version;
 			float tmp_float;
-			if (!float.TryParse(ibi.VersionString, out tmp_float))
+			if (!float.TryParse(ibi.VersionString, NumberStyles.Float, CultureInfo.InvariantCulture, out tmp_float))
 			{
 				continue;
 			}

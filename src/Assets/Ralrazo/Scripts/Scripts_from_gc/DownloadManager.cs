@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -315,7 +316,7 @@ public class DownloadManager : MonoBehaviour {
         }
 
         float version_float;
-        if (!float.TryParse(verstr, out version_float)) {
+        if (!float.TryParse(verstr, NumberStyles.Float, CultureInfo.InvariantCulture, out version_float)) {
             return null;
         }
 
@@ -552,7 +553,7 @@ public class DownloadManager : MonoBehaviour {
         foreach (DownloadManifest.BundleInfo bundle_info in m_download_manifest.BundleInfoList) {
             foreach (KeyValuePair<int, DownloadManifest.IndividualBundleInfo> kvp in bundle_info.major_bundle_versions) {
                 float min_app_version;
-                if (!Single.TryParse(kvp.Value.min_app_version, out min_app_version)) {
+                if (!Single.TryParse(kvp.Value.min_app_version, NumberStyles.Float, CultureInfo.InvariantCulture, out min_app_version)) {
                     continue;
                 }
                 if (min_app_version <= AppVersion) {
@@ -716,7 +717,7 @@ public class DownloadManager : MonoBehaviour {
             return;
         }
 
-        if (m_cached_asset_bundles.ContainsKey(bundle_id)) {
+        if (m_cached_asset_bundles.ContainsKey(bundle_id) && !has_new_version(bundle_id)) {
             // Just call the event instead of firing off a new request (which will probably fail since it already exists)
             if (on_bundle_download_succeeded_event != null) {
                 on_bundle_download_succeeded_event(bundle_id);
@@ -869,6 +870,9 @@ public class DownloadManager : MonoBehaviour {
                     cdr.on_chunk_failed_event -= on_chunk_failed_listener;
                 }
                 else {
+                    m_active_download_requests.Remove(cdr.BundleID);
+                    cdr.on_chunk_succeeded_event -= on_chunk_succeeded_listener;
+                    cdr.on_chunk_failed_event -= on_chunk_failed_listener;
                     invoke_bundle_download_failed_event(cdr.BundleID, ErrorStatus.WifiUnavailable, cdr);
                 }
 
@@ -916,6 +920,10 @@ public class DownloadManager : MonoBehaviour {
                 m_need_to_recheck_files_on_disk = true;
             }
             else {
+                BundleMetadata replaced_bundle_data;
+                if (m_cached_asset_bundles.TryGetValue(cdr.BundleID, out replaced_bundle_data)) {    // An older version this one replaces
+                    delete_file(replaced_bundle_data.FileInfo);
+                }
                 m_cached_asset_bundles[cdr.BundleID] = bundle_data;
             }
 

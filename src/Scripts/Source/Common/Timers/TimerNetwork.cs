@@ -149,6 +149,7 @@ namespace CyleBex
 			}
 			
 			m_timer_finished = false;
+			m_internal_update_timer = 0.0f;
 			
 			if(on_timer_reset_event != null)
 			{
@@ -170,6 +171,7 @@ namespace CyleBex
 		
 		private void on_network_date_update_listener(DateTime new_date)
 		{
+			m_internal_update_timer = 0.0f;
 			if(m_target_date == DateTime.MaxValue)
 			{
 				m_target_date = new_date.Add(OriginalDuration);
@@ -196,13 +198,14 @@ namespace CyleBex
 		{
 			if(NetworkTime.IsLoginDateSet)
 			{
-				if(TimeRemaining.TotalSeconds > 0)
+				if(!m_timer_finished)
 				{
-					if(m_internal_update_timer < TimeRemaining.TotalSeconds)
+					// Once the time that was left at the last confirmed network date has passed, confirm the date again
+					if(m_internal_update_timer < (m_target_date - NetworkTime.LastConfirmedDate).TotalSeconds)
 					{
-						m_internal_update_timer += delta_time;
+						m_internal_update_timer = Time.time - NetworkTime.TimeOfLastConfirmedDate;
 						
-						if(TimeRemaining.TotalSeconds <= m_internal_update_timer)
+						if((m_target_date - NetworkTime.LastConfirmedDate).TotalSeconds <= m_internal_update_timer)
 						{
 							NetworkTime.update_network_date();
 						}

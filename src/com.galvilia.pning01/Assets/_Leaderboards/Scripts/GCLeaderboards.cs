@@ -318,7 +318,8 @@ public static class GCLeaderboards
                 level_data[user_index] = new LevelUserScorePair(user_id, level_value_pairs[level_name]);
             }
 
-            // In any case, save it
+            // In any case, keep it in descending order and save it
+            level_data.Sort((x, y) => { return y.Score.CompareTo(x.Score); });
             s_level_data[level_name] = level_data;
         }
 
