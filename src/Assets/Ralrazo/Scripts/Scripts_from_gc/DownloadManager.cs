@@ -862,17 +862,15 @@ public class DownloadManager : MonoBehaviour {
             if (network_type != DeviceUtilities.NetworkType.NonMobile && cdr.WifiOnly) {
 
                 // The user's current connectivity means that we shouldn't continue downloading right now.
-                // Put it back on the queue, and stop listening to its events so it doesn't also get added to the queue through failure pathways.
+                // Stop it and stop listening to its events so it doesn't also get added to the queue through failure pathways,
+                // then put it back on the queue or report the failure.
+                m_active_download_requests.Remove(cdr.BundleID);
+                cdr.on_chunk_succeeded_event -= on_chunk_succeeded_listener;
+                cdr.on_chunk_failed_event -= on_chunk_failed_listener;
                 if (cdr.AutoResume) {
-                    m_active_download_requests.Remove(cdr.BundleID);
                     m_download_request_queue[cdr.BundleID] = cdr;
-                    cdr.on_chunk_succeeded_event -= on_chunk_succeeded_listener;
-                    cdr.on_chunk_failed_event -= on_chunk_failed_listener;
                 }
                 else {
-                    m_active_download_requests.Remove(cdr.BundleID);
-                    cdr.on_chunk_succeeded_event -= on_chunk_succeeded_listener;
-                    cdr.on_chunk_failed_event -= on_chunk_failed_listener;
                     invoke_bundle_download_failed_event(cdr.BundleID, ErrorStatus.WifiUnavailable, cdr);
                 }
 

@@ -201,11 +201,12 @@ namespace CyleBex
 				if(!m_timer_finished)
 				{
 					// Once the time that was left at the last confirmed network date has passed, confirm the date again
-					if(m_internal_update_timer < (m_target_date - NetworkTime.LastConfirmedDate).TotalSeconds)
+					double confirmed_time_left = (m_target_date - NetworkTime.LastConfirmedDate).TotalSeconds;
+					if(m_internal_update_timer < confirmed_time_left)
 					{
 						m_internal_update_timer = Time.time - NetworkTime.TimeOfLastConfirmedDate;
 						
-						if((m_target_date - NetworkTime.LastConfirmedDate).TotalSeconds <= m_internal_update_timer)
+						if(confirmed_time_left <= m_internal_update_timer)
 						{
 							NetworkTime.update_network_date();
 						}
