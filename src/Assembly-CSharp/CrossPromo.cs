@@ -125,7 +125,7 @@ public static class CrossPromo
 	{
 		get
 		{
-			return CrossPromoSaveDirectory + "/" + "CrossPromoWaterfall.json";
+			return CrossPromoSaveDirectory + "/" + JSON_SAVE_FILE_NAME;
 		}
 	}
 	#endregion
@@ -170,7 +170,7 @@ public static class CrossPromo
 		// Wait for a successful AB variable check before we start making our own requests
 		if (true == NetworkStateManager.isConnected)
 		{
-			CoroutineManager.Instance.start_coroutine(s_coroutine_object, "check_ab_variable_status_coroutine", check_ab_variable_status_coroutine());
+			CoroutineManager.Instance.start_coroutine(s_coroutine_object, CHECK_AB_VARIABLE_STATUS_COROUTINE, check_ab_variable_status_coroutine());
 		}
 		else
 		{
@@ -180,7 +180,7 @@ public static class CrossPromo
 
 	public static void	reset_campaign_waterfall()
 	{
-		CoroutineManager.Instance.stop_coroutine(s_coroutine_object, "run_waterfall_coroutine");
+		CoroutineManager.Instance.stop_coroutine(s_coroutine_object, RUN_WATERFALL_COROUTINE);
 		IsCrossPromotionReady = false;
 
 		// Need to clear the currently in action positions to start at the beginning of the waterfall
@@ -473,7 +473,7 @@ public static class CrossPromo
 		}
 
 		// We want to check as soon as we can to make the midnight queue reset won't have to send telemetry many days late
-		CoroutineManager.Instance.start_coroutine(s_coroutine_object, "midnight_check_coroutine", midnight_check_coroutine());
+		CoroutineManager.Instance.start_coroutine(s_coroutine_object, MIDNIGHT_CHECK_COROUTINE, midnight_check_coroutine());
 		yield break;
 	}
 
@@ -511,7 +511,7 @@ public static class CrossPromo
 		CyleBex.TimerStopwatch.on_timer_finished_event -= midnight_waterfall_restart;
 
 		// Wait again to reach the next midnight, day after tomorrow
-		CoroutineManager.Instance.start_coroutine(s_coroutine_object, "midnight_check_coroutine", midnight_check_coroutine());
+		CoroutineManager.Instance.start_coroutine(s_coroutine_object, MIDNIGHT_CHECK_COROUTINE, midnight_check_coroutine());
 	}
 
 	private static void	fetch_file_versions_json()
@@ -523,11 +523,11 @@ public static class CrossPromo
 
 		if (0 < s_campaign_to_file_info_mapping.Count)
 		{
-			CoroutineManager.Instance.start_coroutine(s_coroutine_object, "run_waterfall_coroutine", run_waterfall_coroutine());
+			CoroutineManager.Instance.start_coroutine(s_coroutine_object, RUN_WATERFALL_COROUTINE, run_waterfall_coroutine());
 			return;
 		}
 
-		string		file_versions_url	= s_cross_promo_version_base_url + "FileVersions.json";
+		string		file_versions_url	= s_cross_promo_version_base_url + FILE_VERSIONS_FILE_NAME;
 		HttpCallRequest file_versions_request = new HttpCallRequest(file_versions_url);
 		file_versions_request.m_call_succeeded += (response) =>
 		{
@@ -537,13 +537,13 @@ public static class CrossPromo
 				return;
 			}
 			delete_invalid_files();
-			CoroutineManager.Instance.start_coroutine(s_coroutine_object, "run_waterfall_coroutine", run_waterfall_coroutine());
+			CoroutineManager.Instance.start_coroutine(s_coroutine_object, RUN_WATERFALL_COROUTINE, run_waterfall_coroutine());
 		};
 		file_versions_request.m_call_failed += (response) =>
 		{
 			s_is_fetching_file_versions = false;
 			track_error_metrics("S3DownloadContentError", FILE_VERSIONS_FILE_NAME);
-			CoroutineManager.Instance.start_coroutine(s_coroutine_object, "run_waterfall_coroutine", run_waterfall_coroutine());
+			CoroutineManager.Instance.start_coroutine(s_coroutine_object, RUN_WATERFALL_COROUTINE, run_waterfall_coroutine());
 		};
 
 		s_is_fetching_file_versions = true;

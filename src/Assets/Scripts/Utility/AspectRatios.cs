@@ -17,8 +17,8 @@ public class AspectRatios : MonoBehaviour
 	private const float ASPECT_600_BY_1024 = 600f / 1024f;
 
 	//Keep a list of all aspect ratios.
-	private static readonly float[] RATIOS = new float[] {3f / 4f, 4f / 5f,
-		9f / 16f, 10f / 16f, 2f / 3f, 3f / 5f};
+	private static readonly float[] RATIOS = new float[] {ASPECT_3_BY_4_RATIO, ASPECT_4_BY_5_RATIO,
+		ASPECT_9_BY_16_RATIO, ASPECT_10_BY_16_RATIO, ASPECT_2_BY_3_RATIO, ASPECT_3_BY_5_RATIO};
 	
 	
 	/// <summary>

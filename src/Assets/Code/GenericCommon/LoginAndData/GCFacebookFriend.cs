@@ -227,7 +227,7 @@ public class GCFacebookFriend
 			try
 			{
 				int last_played_stamp = Convert.ToInt32(user_data[ GCCloudDataHandler.UserDataTypes.LastPlayedTime.ToString() ]);
-				LastPlayedTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc) + TimeSpan.FromSeconds(last_played_stamp);
+				LastPlayedTime = DateTimeUtilities.UNIX_EPOCH + TimeSpan.FromSeconds(last_played_stamp);
 			} 
 			catch
 			{

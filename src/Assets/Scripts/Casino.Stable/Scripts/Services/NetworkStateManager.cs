@@ -363,7 +363,7 @@ public class NetworkStateManager : MonoBehaviour {
             async_result = network_object.Socket.BeginReceive(network_object.Data, 0, NTP_MESSAGE_SIZE, SocketFlags.None, on_receive_complete, network_object);
             if (!async_result.IsCompleted) {
 				dispose_timer();
-                s_timer = new Timer(on_timeout, network_object, TIMEOUT, -1);    
+                s_timer = new Timer(on_timeout, network_object, TIMEOUT, Timeout.Infinite);    
             }
         } catch (Exception exception) {
            on_socket_exception(exception);
