@@ -1511,7 +1511,7 @@ public static class CrossPromo
 		// Set the values that only matter when making changes
 		if (true == s_current_campaign.has_been_shown_this_cycle)
 		{
-			s_current_campaign.on_cooldown_until_time = NetworkTime.ProjectedDate.AddSeconds((double)  s_current_campaign.recently_shown_cooldown_seconds);
+			s_current_campaign.on_cooldown_until_time = NetworkTime.ProjectedDate.AddSeconds(s_current_campaign.recently_shown_cooldown_seconds);
 		}
 
 		if (true == s_campaigns_from_file.ContainsKey(campaign_name))

@@ -348,8 +348,7 @@ public static class GCLeaderboards
         }
 
         // A copy to avoid the data from being manipulated while out of scope
-        List<string> levels = new List<string>(s_level_data.Keys);
-        return levels;
+        return new List<string>(s_level_data.Keys);
     }
 
     /// <summary>

@@ -369,9 +369,7 @@ public class GCFacebookManager : MonoBehaviour
 			return m_current_user;
 		}
 		
-		GCFacebookFriend friend = m_friends.Find(item => item.Id == user_id);
-		
-		return friend;
+		return m_friends.Find(item => item.Id == user_id);
 	}
 	
 	public GCFacebookFriend create_friend(Hashtable dict)

@@ -515,7 +515,7 @@ public class NetworkStateManager : MonoBehaviour {
 
 		// Save the timestamp
 		s_network_date = new DateTime(1900, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
-		s_network_date = s_network_date.AddMilliseconds((double)milliseconds);
+		s_network_date = s_network_date.AddMilliseconds(milliseconds);
 		s_ntp_data = null;
         Debug.Log("NetworkStateManager: Server date is " + s_network_date.ToLongDateString() + " " + s_network_date.ToLongTimeString());
     }
