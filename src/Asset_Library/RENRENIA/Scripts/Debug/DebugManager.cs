@@ -73,7 +73,7 @@ public class DebugManager
     [Conditional("UNITY_EDITOR")]
     public static void log(LogLevel level, object message, Object context = null)
     {
-        internal_log(level, message, context, 3);
+        internal_log(level, message, context);
     }
 
     [Conditional("DEBUG")]

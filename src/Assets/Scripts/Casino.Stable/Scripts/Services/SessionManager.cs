@@ -18,7 +18,7 @@ public class SessionManager : MonoBehaviour {
 	private const string TOTAL_ELAPSED_GAME_TIME_SAVE_KEY = "SessionManager.GameTime.Elapsed";
 	private static bool s_start_new_session_on_next_resume = true;
 	private static bool s_is_elasped_time_loaded = false;
-	private static float s_total_seconds_in_game = 0.0f;
+	private static double s_total_seconds_in_game = 0.0;
 	private static SessionManager s_instance;
 	private int m_num_sessions = 0;
 
@@ -72,7 +72,7 @@ public class SessionManager : MonoBehaviour {
 			if (!s_is_elasped_time_loaded) {
 				Instance.load();
 			}
-			return s_total_seconds_in_game;
+			return (float)s_total_seconds_in_game;
 		}
 		private set {
 			s_total_seconds_in_game = value;
@@ -156,7 +156,7 @@ public class SessionManager : MonoBehaviour {
 		if (!s_is_elasped_time_loaded) {
 			load();
 		}
-		TotalSecondsInGame += Time.unscaledDeltaTime;
+		s_total_seconds_in_game += Time.unscaledDeltaTime;
 	}
 
 	private void load() {
