@@ -313,8 +313,8 @@ public class NetworkStateManager : MonoBehaviour {
 			}
 			address = ip_addresses[s_current_ip_address_index];
 		}
+		var network_object = new NetworkObject();
         try {
-			var network_object = new NetworkObject();
 			network_object.IsConnectTest = is_connect_test;
 			network_object.Data = new byte[NTP_MESSAGE_SIZE];
 			if (address.AddressFamily != AddressFamily.InterNetworkV6 && address.AddressFamily != AddressFamily.InterNetwork) {
@@ -322,7 +322,7 @@ public class NetworkStateManager : MonoBehaviour {
 				Debug.LogError(string.Format("NetworkStateManager: IP address is neither IPv6 nor IPv4 - this shouldn't be possible! Hostname {0}, Address: {1}, AddressFamily: {2}",
 					s_current_ntp_hostname, address, address.AddressFamily));
 				on_failure();
-				retry();
+				retry(is_connect_test);
 				return;
 			}
             network_object.Socket = new Socket(address.AddressFamily, SocketType.Dgram, ProtocolType.Udp);
@@ -330,7 +330,7 @@ public class NetworkStateManager : MonoBehaviour {
             network_object.Socket.BeginConnect(address, UDP_PORT_NUMBER, on_connect_complete, network_object);
 
         } catch (Exception exception) {
-            on_socket_exception(exception);
+            on_socket_exception(exception, network_object);
         }
     }
 
@@ -352,7 +352,7 @@ public class NetworkStateManager : MonoBehaviour {
             network_object.Socket.BeginSend(time_data, 0, NTP_MESSAGE_SIZE, SocketFlags.None, on_send_complete, network_object);
 
         } catch (Exception exception) {
-            on_socket_exception(exception);
+            on_socket_exception(exception, async_result.AsyncState as NetworkObject);
         }
     }
 
@@ -366,7 +366,7 @@ public class NetworkStateManager : MonoBehaviour {
                 s_timer = new Timer(on_timeout, network_object, TIMEOUT, Timeout.Infinite);    
             }
         } catch (Exception exception) {
-           on_socket_exception(exception);
+           on_socket_exception(exception, async_result.AsyncState as NetworkObject);
         }
     }
 
@@ -379,6 +379,7 @@ public class NetworkStateManager : MonoBehaviour {
 			}
 			var received_bytes = network_object.Socket.EndReceive(asyncResult);
             if (received_bytes < NTP_MESSAGE_SIZE) {
+				Interlocked.Exchange(ref network_object.Flag, 0);
 				network_object.Socket.BeginReceive(network_object.Data, received_bytes, NTP_MESSAGE_SIZE-received_bytes, SocketFlags.None, on_receive_complete, network_object);
 			} else {
                 s_ntp_data = network_object.Data;
@@ -387,13 +388,13 @@ public class NetworkStateManager : MonoBehaviour {
 				stop();
 			}
 		} catch (Exception exception) {
-            on_socket_exception(exception);
+            on_socket_exception(exception, asyncResult.AsyncState as NetworkObject);
         }
 	}
 
 	/// <summary> Callback when a socket exception occurs. </summary>
-    private static void on_socket_exception(Exception exception) {
-		on_failure();
+    private static void on_socket_exception(Exception exception, NetworkObject network_object) {
+		on_failure(network_object);
 		if (exception is SocketException && (exception as SocketException).SocketErrorCode == SocketError.NetworkUnreachable) {
 			Debug.Log("NetworkStateManager: Network is unreachable");
 			// If we can't reach the network, we should dispose the timer and stop making calls
@@ -401,12 +402,12 @@ public class NetworkStateManager : MonoBehaviour {
 			stop();
 		} else {
 			Debug.Log("NetworkStateManager: on_socket_exception: " + exception.ToString());
-			retry();
+			retry(network_object.IsConnectTest);
 		}
     }
 
     /// <summary> Retry a by connecting to a different IP address. </summary>
-	private static void retry() {
+	private static void retry(bool is_connect_test) {
 		// Retry with a different IP address.
 		int count = 0;
 		lock (s_address_mapping_lock_object) {
@@ -417,7 +418,7 @@ public class NetworkStateManager : MonoBehaviour {
 		}
 		if (s_failures < count) {
             s_current_ip_address_index = wrap(s_current_ip_address_index + 1, 0, count - 1);
-			connect_async();
+			connect_async(is_connect_test);
 		} else {
 			cycle_to_next_ntp_hostname();
 			stop();
@@ -477,24 +478,23 @@ public class NetworkStateManager : MonoBehaviour {
 
 #region NTP Date Parsing
 
-	/// <summary> While the server data is null, wait NTP_DATA_POLL_SECS (using
+	/// <summary> While the server data is null and the query is in progress, wait NTP_DATA_POLL_SECS (using
 	/// Unity's yield return internal to this scope) and poll to determine whether
 	/// the server data has been updated. </summary>
 	private static System.Collections.IEnumerator poll_data_coroutine() {
-		// wait until we've got the server date
-		while (s_ntp_data == null) {
+		// wait until we've got the server date, or the query has ended without it
+		while (s_ntp_data == null && s_connection_test_in_progress) {
 			yield return NTP_DATA_POLL_YIELD;
 		}
 		
 		// parse the data
-		parse_ntp_data();
-		if (on_date_set_event != null) {
+		if (s_ntp_data != null && parse_ntp_data() && on_date_set_event != null) {
 			on_date_set_event(s_network_date);
 		}
 	}
 
-	/// <summary> Parse NTP data into a DateTime object. </summary>
-	private static void parse_ntp_data() {
+	/// <summary> Parse NTP data into a DateTime object; false when the data is empty. </summary>
+	private static bool parse_ntp_data() {
 		// Check whether the data variable is uninitialized
 		var empty_data = true;
 		for(int i = 0; i < NTP_MESSAGE_SIZE; ++i) {
@@ -505,7 +505,7 @@ public class NetworkStateManager : MonoBehaviour {
 		}
 		if (empty_data) {
 			Debug.Log("NetworkStateManager: s_ntp_data is empty!");
-			return;
+			return false;
 		}
 
 		// Parse the received data and output it in a single number
@@ -518,6 +518,7 @@ public class NetworkStateManager : MonoBehaviour {
 		s_network_date = s_network_date.AddMilliseconds(milliseconds);
 		s_ntp_data = null;
         Debug.Log("NetworkStateManager: Server date is " + s_network_date.ToLongDateString() + " " + s_network_date.ToLongTimeString());
+		return true;
     }
 #endregion
 
