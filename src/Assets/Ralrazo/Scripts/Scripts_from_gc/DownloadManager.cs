@@ -447,7 +447,7 @@ public class DownloadManager : MonoBehaviour {
 
     private void on_get_manifest_url_succeeded_listener(DownloadRequest request) {
         request.on_succeeded_event -= on_get_manifest_url_succeeded_listener;
-        request.on_succeeded_event -= on_get_manifest_url_failed_listener;
+        request.on_failed_event -= on_get_manifest_url_failed_listener;
 
         String url = request.Text;
 
@@ -488,7 +488,7 @@ public class DownloadManager : MonoBehaviour {
 
     private void on_get_manifest_url_failed_listener(DownloadRequest request) {
         request.on_succeeded_event -= on_get_manifest_url_succeeded_listener;
-        request.on_succeeded_event -= on_get_manifest_url_failed_listener;
+        request.on_failed_event -= on_get_manifest_url_failed_listener;
         Dictionary<string, string> additonal_data = new Dictionary<string, string>
         {
             { "Uri", request.Uri },
