@@ -53,7 +53,7 @@ public class ClearDataServerCall : GCSocialCall {
 			return;
 		}
 		
-		if((int)response.StatusCode >= 404) {
+		if((int)response.StatusCode >= 400) {
 			response.ErrorStr = "Server returned a failed status code of:"+response.StatusCode;
 			server_call_failed(response);
 			return;

@@ -195,10 +195,10 @@ public static class GCCloudDataHandler {
 			fake_user_data.Add(UserDataTypes.TotalAppRequestsAccepted.ToString(), UnityEngine.Random.Range(num_app_requests_recent, max_app_request_num));
 			
 			num_app_requests_recent = UnityEngine.Random.Range(0, max_app_request_num);
-			fake_user_data.Add(UserDataTypes.TotalAppRequestsSent.ToString(), num_app_requests_recent);
-			fake_user_data.Add(UserDataTypes.RecentAppRequestsSent.ToString(), UnityEngine.Random.Range(num_app_requests_recent, max_app_request_num));
+			fake_user_data.Add(UserDataTypes.RecentAppRequestsSent.ToString(), num_app_requests_recent);
+			fake_user_data.Add(UserDataTypes.TotalAppRequestsSent.ToString(), UnityEngine.Random.Range(num_app_requests_recent, max_app_request_num));
 
-			int num_friends = UnityEngine.Random.Range(0, max_friends);
+			int num_friends = UnityEngine.Random.Range(0, Math.Min(max_friends, fake_users.Length));
 			ArrayList friends_list = new ArrayList();
 			for(int idx = 0; idx < num_friends; idx++) {
 				int friend_index = UnityEngine.Random.Range(0, fake_users.Length);
@@ -264,6 +264,8 @@ public static class GCCloudDataHandler {
 			yield break;
 		}
 		
+		// The load goes on: no other load may start until the retry has finished
+		s_get_process_busy = true;
 		yield return new WaitForSeconds(RETRY_DELAY_SECONDS);
 		
 		get_form.invoke_api_action();
