@@ -234,6 +234,7 @@ public static class GCLeaderboards
             {
                 s_post_score_failed_event(ex.Message);
             }
+            return;
         }
 
         // Update the loaded data to display all the post scores

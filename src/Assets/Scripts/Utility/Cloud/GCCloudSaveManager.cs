@@ -88,9 +88,9 @@ public static class GCCloudSaveManager
 		}
 		catch (ArgumentException ae)
 		{
-			if (s_save_state_post_failed_event != null)
+			if (s_header_info_load_failed_event != null)
 			{
-				s_save_state_post_failed_event(ae.Message);
+				s_header_info_load_failed_event(ae.Message);
 			}
 		}
 	}

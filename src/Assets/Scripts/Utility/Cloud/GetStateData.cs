@@ -203,7 +203,10 @@ public class GetStateData : DataServerCall
 		
 		try
 		{
-			Convert.ToInt32(user_data_table[SAVE_ID_KEY]);
+			if (Convert.ToInt32(user_data_table[SAVE_ID_KEY]) != SaveId)
+			{
+				return false;
+			}
 		}
 		catch
 		{
