@@ -689,6 +689,7 @@ public static class CrossPromo
 		{
 			s_start_new_cycle = true;
 			reset_campaign_waterfall();
+			yield break;
 		}
 
 		// It's fine is the waterfall contains a game with a package name of "alwaysshow", just means it isn't
@@ -1395,7 +1396,7 @@ public static class CrossPromo
 					}
 				}
 
-				if (false == parse_specific_criteria(current_campaign, data_key, child_item.Value))
+				if ((null != child_item.Value) && (false == parse_specific_criteria(current_campaign, data_key, child_item.Value)))
 				{
 					return false;
 				}

@@ -13,8 +13,9 @@ public static class MarketUtilities
 		using (var player = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
 		using (var activity = player.GetStatic<AndroidJavaObject>("currentActivity"))
 		using (var package_manager = activity.Call<AndroidJavaObject>("getPackageManager"))
+		using (var intent = package_manager.Call<AndroidJavaObject>("getLaunchIntentForPackage", package_name))
 		{
-			return package_manager.Call<AndroidJavaObject>("getLaunchIntentForPackage", package_name) != null;
+			return intent != null;
 		}
 	}
 }
