@@ -213,7 +213,7 @@ public sealed class IAPOffer : MonoBehaviour
             string entitlement_description = action.get_entitlement_description();
             List<string> current_entitlements_list = null;
 
-            if (entitlements.TryGetValue(attribute_name, out current_entitlements_list))
+            if (!string.IsNullOrEmpty(entitlement_description) && entitlements.TryGetValue(attribute_name, out current_entitlements_list))
             {
                 current_entitlements_list.Add(entitlement_description);
             }
