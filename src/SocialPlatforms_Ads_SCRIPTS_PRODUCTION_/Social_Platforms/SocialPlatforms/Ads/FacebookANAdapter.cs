@@ -94,9 +94,8 @@ public sealed class FacebookANAdapter : AdWrapperBase, IInterstitial
 		{
 			GCFacebookANInterstitial.set_callback_handler(callback_handler);
 			m_interstitial_default_placement = AppIDs.get_app_id_name_by_enum(ValidAppIDs.FacebookAudienceNetworkInterstitialID);
+			m_initialized = true;
 		}
-		
-		m_initialized = true;
 	}
 	override public void shutdown()
 	{
