@@ -133,6 +133,7 @@ public class GCFacebookRequest
     /// <param name="request"></param>
     public GCFacebookRequest(Hashtable request)
     {
+        Data = new Hashtable();
         load_request(request);
     }
 }

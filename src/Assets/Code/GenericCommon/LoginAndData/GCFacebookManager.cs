@@ -923,7 +923,7 @@ public class GCFacebookManager : MonoBehaviour
 		{
 			GCFacebookFriend friend = new GCFacebookFriend(friend_data);
 			
-			if (get_friend(friend.Id) != null)
+			if ((m_current_user != null) && (friend.Id == m_current_user.Id))
 			{
 				continue;
 			}
